@@ -1,0 +1,10 @@
+namespace BlockBlastTwo
+{
+    public class ColorDestroyLogic : PlayObjectBaseLogic
+    {
+        public override bool GetIsBoost()
+        {
+            return true;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace BlockBlastTwo
+{
+    public class LegoColorLogic : PlayObjectBaseLogic
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace BlockBlastTwo
+{
+    public class LegoWhiteLogic : PlayObjectBaseLogic
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace BlockBlastTwo
+{
+    public class MainAndSub
+    {
+        public PlayObjectBaseLogic.PlayObjectType Main;
+        public PlayObjectBaseLogic.PlayObjectColor Sub;
+    }
+}

@@ -1,0 +1,10 @@
+namespace BlockBlastTwo
+{
+    public class MissleLogic : PlayObjectBaseLogic
+    {
+        public override bool GetIsBoost()
+        {
+            return true;
+        }
+    }
+}

@@ -810,7 +810,7 @@ namespace BlockBlastTwo
                 if (allCoords[i].Btype == BorderCreationData.BType.LEFT) { leftXCoords.Add(allCoords[i]); }
                 if (allCoords[i].Btype == BorderCreationData.BType.DOWN) { downYCoords.Add(allCoords[i]); }
                 if (allCoords[i].Btype == BorderCreationData.BType.RIGHT) { rightXCoords.Add(allCoords[i]); }
-                if (allCoords[i].Btype == BorderCreationData.BType.LEFT) { upYCoords.Add(allCoords[i]); }
+                if (allCoords[i].Btype == BorderCreationData.BType.UP) { upYCoords.Add(allCoords[i]); }
 
 
 
@@ -1283,7 +1283,7 @@ namespace BlockBlastTwo
                                 sameXRightCoords[x][k] = sameXRightCoords[x][k - 1];
                                 sameXRightCoords[x][k - 1] = current;
                             }
-                            else if(current.Btype == BorderCreationData.BType.RIGHT && sameXRightCoords[x][k - 1].Btype != BorderCreationData.BType.LEFT)
+                            else if(current.Btype == BorderCreationData.BType.RIGHT && sameXRightCoords[x][k - 1].Btype != BorderCreationData.BType.LEFT && sameXRightCoords[x][k - 1].Btype != BorderCreationData.BType.RIGHT)
                             {
                                 needRetry = true;
                                 sameXRightCoords[x][k] = sameXRightCoords[x][k - 1];
@@ -1361,7 +1361,7 @@ namespace BlockBlastTwo
                             }
                         }
                     }
-                    else if (isLast2)
+                    else if (isLast2 && cW != null)
                     {
                         disParrelChainValue.Add(new List<BorderCreationData>() {  cW, rr });
                         cW = null;

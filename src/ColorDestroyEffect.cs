@@ -85,8 +85,6 @@ namespace BlockBlastTwo
                 yield return new WaitForSeconds(delay);
             }
 
-            AudioSource soundEffect = Audio.instance.playSound("BlockBlast2-Beam", 0.25f);
-
             // Stops early if the target has no main object or its pending hit no longer comes from
             // this source.
             if (targetTile.GetMainObject() == null) {
@@ -101,6 +99,8 @@ namespace BlockBlastTwo
                     yield break;                    
                 }
             }            
+
+            AudioSource soundEffect = Audio.instance.playSound("BlockBlast2-Beam", 0.25f);
 
             float startTime = Time.time;
             float normalize = 0;

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -298,6 +300,33 @@ namespace BlockBlastTwo.Tests
             GameHandler.instance.OnlyLogic = true;
             Assert.Null(board.CommonCreateNewPlayObject(tile, PlayObjectBaseLogic.PlayObjectType.BOMB, PlayObjectBaseLogic.PlayObjectColor.NON, false, true).UI);
             Assert.Equal(3, tile.ObjectsInTile.Count);
+        }
+
+        [Fact]
+        public async Task BorderBuilderEndsForBigTilesOpenOnTheRight()
+        {
+            // (7,4) and (8,5) meet at a corner beside the missing (8,4), and (8,5) and (8,6) are
+            // stacked on the right edge.
+            Board board = Level.Start(5, () =>
+            {
+                TileData missing = Board.instance.TileDatas.Single(data => data.X == 8 && data.Y == 4);
+                missing.Exist = false;
+                missing.MainPlayObject = PlayObject.PlayObjectType.Non;
+            });
+            GameObject image = new GameObject("EmptyImage");
+            image.AddComponent<SpriteRenderer>().sprite = new Sprite(new Vector2(1f, 1f));
+            board.EmptyImage = image;
+            board.temp = image;
+            foreach (Tile tile in new[] { Board.GetTile(7, 4), Board.GetTile(8, 5), Board.GetTile(8, 6) })
+            {
+                tile.IsBig = true;
+                tile.TileImage.sprite = new Sprite(new Vector2(100f, 100f));
+            }
+
+            MethodInfo createBorders = typeof(Board).GetMethod("CreateBorders", BindingFlags.NonPublic | BindingFlags.Instance);
+            Task build = Task.Run(() => createBorders.Invoke(board, null));
+            Assert.Same(build, await Task.WhenAny(build, Task.Delay(5000)));
+            await build;
         }
     }
 }

@@ -638,22 +638,22 @@ namespace BlockBlastTwo
                             // already hold their final colour, so their colours are always
                             // forbidden. NON is forbidden too, so a cube never ends up without a
                             // colour.
-                            PlayObjectBaseLogic upPO = GetTile(i, j - 1) == null ? null : GetTile(i, j - 1).GetMainObject();
-                            PlayObjectBaseLogic rightPO = GetTile(i - 1, j) == null ? null : GetTile(i - 1, j).GetMainObject();
-                            List<PlayObjectBaseLogic.PlayObjectColor> din = new List<PlayObjectBaseLogic.PlayObjectColor>() { PlayObjectBaseLogic.PlayObjectColor.NON, (upPO == null ? PlayObjectBaseLogic.PlayObjectColor.NON : upPO.SubType), (rightPO == null ? PlayObjectBaseLogic.PlayObjectColor.NON : rightPO.SubType) };
+                            PlayObjectBaseLogic downPO = GetTile(i, j - 1) == null ? null : GetTile(i, j - 1).GetMainObject();
+                            PlayObjectBaseLogic leftPO = GetTile(i - 1, j) == null ? null : GetTile(i - 1, j).GetMainObject();
+                            List<PlayObjectBaseLogic.PlayObjectColor> forbiddenColors = new List<PlayObjectBaseLogic.PlayObjectColor>() { PlayObjectBaseLogic.PlayObjectColor.NON, (downPO == null ? PlayObjectBaseLogic.PlayObjectColor.NON : downPO.SubType), (leftPO == null ? PlayObjectBaseLogic.PlayObjectColor.NON : leftPO.SubType) };
 
                             // The tiles at (i, j+1) and (i+1, j) come later in the scan and may
                             // still be recoloured. Their colours are forbidden only when they are
                             // in ignoreTiles and therefore fixed.
-                            PlayObjectBaseLogic downPO = GetTile(i, j + 1) == null ? null : GetTile(i, j + 1).GetMainObject();
-                            PlayObjectBaseLogic leftPO = GetTile(i + 1, j) == null ? null : GetTile(i + 1, j).GetMainObject();
-                            if (downPO != null && ignoreTiles.Contains(downPO.CurrentTile))
+                            PlayObjectBaseLogic upPO = GetTile(i, j + 1) == null ? null : GetTile(i, j + 1).GetMainObject();
+                            PlayObjectBaseLogic rightPO = GetTile(i + 1, j) == null ? null : GetTile(i + 1, j).GetMainObject();
+                            if (upPO != null && ignoreTiles.Contains(upPO.CurrentTile))
                             {
-                                din.Add(downPO.SubType);
+                                forbiddenColors.Add(upPO.SubType);
                             }
-                            if (leftPO != null && ignoreTiles.Contains(leftPO.CurrentTile))
+                            if (rightPO != null && ignoreTiles.Contains(rightPO.CurrentTile))
                             {
-                                din.Add(leftPO.SubType);
+                                forbiddenColors.Add(rightPO.SubType);
                             }
 
                             // Bounds the loop when every colour from 1 to MaxColor is forbidden,
@@ -663,7 +663,7 @@ namespace BlockBlastTwo
                             int safte = 1000;
                             //Now Change Color
                             int start = (int)po.SubType;
-                            while (din.Contains(po.SubType))
+                            while (forbiddenColors.Contains(po.SubType))
                             {
                                 safte--;
                                 if(safte == 0)

@@ -820,15 +820,15 @@ namespace BlockBlastTwo
 
 
             List<List<BorderCreationData>> sameXCoords = new List<List<BorderCreationData>>();
-            List<BorderCreationData> tempMove = new List<BorderCreationData>(leftXCoords);
+            List<BorderCreationData> leftMove = new List<BorderCreationData>(leftXCoords);
 
 
             // Walks backwards so RemoveAt does not shift points not yet visited. A point joins the
             // first group that holds a point in the same tile row whose tile x differs by at most
             // 1.
-            for (int x = tempMove.Count - 1; x >= 0; x--)
+            for (int x = leftMove.Count - 1; x >= 0; x--)
             {
-                BorderCreationData pozCurrent = tempMove[x];
+                BorderCreationData pozCurrent = leftMove[x];
 
                 bool added = false;
                 for (int y = 0; y < sameXCoords.Count; y++)
@@ -850,7 +850,7 @@ namespace BlockBlastTwo
                     if (chainAdded)
                     {
                         sameXCoords[y].Add(pozCurrent);
-                        tempMove.RemoveAt(x);
+                        leftMove.RemoveAt(x);
                         added = true;
                         break;
                     }
@@ -861,7 +861,7 @@ namespace BlockBlastTwo
                 if (!added)
                 {
                     sameXCoords.Add(new List<BorderCreationData>() { pozCurrent });
-                    tempMove.RemoveAt(x);
+                    leftMove.RemoveAt(x);
                 }
             }
 
@@ -964,7 +964,7 @@ namespace BlockBlastTwo
             //right  same x
             List<List<BorderCreationData>> sameXRightCoords = new List<List<BorderCreationData>>();
             List<BorderCreationData> rightMove = new List<BorderCreationData>(rightXCoords);
-            tempMove = new List<BorderCreationData>(leftXCoords);
+            leftMove = new List<BorderCreationData>(leftXCoords);
             downMove = new List<BorderCreationData>(downYCoords);
 
 
@@ -1011,15 +1011,15 @@ namespace BlockBlastTwo
 
             // A LEFT point is kept here only when another point of the same tile lies strictly to
             // its right. A point with no such partner is removed.
-            for (int x = tempMove.Count - 1; x >= 0; x--)
+            for (int x = leftMove.Count - 1; x >= 0; x--)
             {
-                BorderCreationData posCurrent = tempMove[x];
+                BorderCreationData posCurrent = leftMove[x];
                 
                 bool remove = false;
 
-                for (int z = tempMove.Count-1; z >= 0; z--)
+                for (int z = leftMove.Count-1; z >= 0; z--)
                 {
-                    BorderCreationData posCurrent2 = tempMove[z];
+                    BorderCreationData posCurrent2 = leftMove[z];
                     bool isSame = posCurrent.tileIndex.x == posCurrent2.tileIndex.x && posCurrent.tileIndex.y == posCurrent2.tileIndex.y;
                     if (z != x && isSame)
                     {
@@ -1029,7 +1029,7 @@ namespace BlockBlastTwo
                 }
                 if (!remove)
                 {
-                    tempMove.RemoveAt(x);
+                    leftMove.RemoveAt(x);
                 }
             }
             for (int x = downMove.Count - 1; x >= 0; x--)
@@ -1054,10 +1054,10 @@ namespace BlockBlastTwo
             }
 
 
-            for (int i=tempMove.Count-1; i>=0; i--)
+            for (int i=leftMove.Count-1; i>=0; i--)
             {
 
-                BorderCreationData check = tempMove[i];
+                BorderCreationData check = leftMove[i];
                 bool added = false;
 
                 for (int k=0; k < sameXRightCoords.Count; k++)
@@ -1113,20 +1113,20 @@ namespace BlockBlastTwo
 
                 }
             }
-            tempMove = new List<BorderCreationData>(leftXCoords);
+            leftMove = new List<BorderCreationData>(leftXCoords);
             downMove = new List<BorderCreationData>(downYCoords);
 
             // The opposite rule applies here. A point with a partner of the same tile is kept only
             // when it lies strictly to the partner's right, and a point with no partner is kept.
-            for (int i = tempMove.Count - 1; i >= 0; i--)
+            for (int i = leftMove.Count - 1; i >= 0; i--)
             {
 
-                BorderCreationData check = tempMove[i];
+                BorderCreationData check = leftMove[i];
                 bool added = true;
 
-                for (int k = tempMove.Count-1; k >=0; k--)
+                for (int k = leftMove.Count-1; k >=0; k--)
                 {
-                    BorderCreationData internalCheck = tempMove[k];
+                    BorderCreationData internalCheck = leftMove[k];
                     bool isCurrentPoz = check.tileIndex.x == internalCheck.tileIndex.x && check.tileIndex.y == internalCheck.tileIndex.y;
                  
  
@@ -1140,7 +1140,7 @@ namespace BlockBlastTwo
                 }
                 if (!added)
                 {
-                    tempMove.RemoveAt(i);
+                    leftMove.RemoveAt(i);
 
                 }
             }
@@ -1177,10 +1177,10 @@ namespace BlockBlastTwo
 
 
 
-            for (int i = tempMove.Count - 1; i >= 0; i--)
+            for (int i = leftMove.Count - 1; i >= 0; i--)
             {
 
-                BorderCreationData check = tempMove[i];
+                BorderCreationData check = leftMove[i];
                 bool added = false;
 
                 for (int k = 0; k < sameXRightCoords.Count; k++)
@@ -1298,73 +1298,73 @@ namespace BlockBlastTwo
 
                 // Pairs the sorted points into start and end points, and each pair becomes one
                 // vertical bar. After an UP point, points are skipped until the next DOWN point.
-                List<List<BorderCreationData>> disParrelChainValue = new List<List<BorderCreationData>>();
+                List<List<BorderCreationData>> verticalBars = new List<List<BorderCreationData>>();
 
-                BorderCreationData cW = sameXRightCoords[x][0];
+                BorderCreationData barStart = sameXRightCoords[x][0];
                 bool downClear = false;
                 //Now We Have Ordered Pieces Of Borders Sperate Them By Creation!
                 for (int k = 1; k < sameXRightCoords[x].Count; k++)
                 {
 
-                    BorderCreationData rr = sameXRightCoords[x][k];
-                    bool currentIsDown = rr.Btype == BorderCreationData.BType.DOWN;
-                    bool isLast2 = k + 1 == sameXRightCoords[x].Count;
+                    BorderCreationData point = sameXRightCoords[x][k];
+                    bool currentIsDown = point.Btype == BorderCreationData.BType.DOWN;
+                    bool isLast = k + 1 == sameXRightCoords[x].Count;
 
                     if (downClear && !currentIsDown)
                     {
                         continue;
                     }
 
-                    downClear = rr.Btype == BorderCreationData.BType.UP;
+                    downClear = point.Btype == BorderCreationData.BType.UP;
                     if (downClear)
                     {
 
                         bool goSpanw = true;
-                        if (cW.Btype == BorderCreationData.BType.DOWN && rr.Btype == BorderCreationData.BType.UP)
+                        if (barStart.Btype == BorderCreationData.BType.DOWN && point.Btype == BorderCreationData.BType.UP)
                         {
                             //Get Down
-                            if (GetTile(cW.tileIndex.x -1, cW.tileIndex.y-1, true) == null )
+                            if (GetTile(barStart.tileIndex.x -1, barStart.tileIndex.y-1, true) == null )
                             {
                                 goSpanw = false;
                             }
                         }
                         if (goSpanw)
                         {
-                            disParrelChainValue.Add(new List<BorderCreationData>() { cW, rr});
+                            verticalBars.Add(new List<BorderCreationData>() { barStart, point});
                         }
-                        cW = null;
+                        barStart = null;
                     }
                     else if (currentIsDown)
                     {
-                        if (cW == null)
+                        if (barStart == null)
                         {
-                            cW = rr;
+                            barStart = point;
                         }
                         else
                         {
-                            if (cW.Btype == BorderCreationData.BType.LEFT)
+                            if (barStart.Btype == BorderCreationData.BType.LEFT)
                             {
-                                if (GetTile(cW.tileIndex.x, cW.tileIndex.y, true) != null)
+                                if (GetTile(barStart.tileIndex.x, barStart.tileIndex.y, true) != null)
                                 {
-                                    disParrelChainValue.Add(new List<BorderCreationData>() { cW, rr });
-                                    cW = null;
+                                    verticalBars.Add(new List<BorderCreationData>() { barStart, point });
+                                    barStart = null;
                                 }
                                 else
                                 {
-                                    cW = rr;
+                                    barStart = point;
                                 }
                             }
-                            else if (cW.Btype == BorderCreationData.BType.RIGHT)
+                            else if (barStart.Btype == BorderCreationData.BType.RIGHT)
                             {
-                                disParrelChainValue.Add(new List<BorderCreationData>() { cW, rr });
-                                cW = null;
+                                verticalBars.Add(new List<BorderCreationData>() { barStart, point });
+                                barStart = null;
                             }
                         }
                     }
-                    else if (isLast2 && cW != null)
+                    else if (isLast && barStart != null)
                     {
-                        disParrelChainValue.Add(new List<BorderCreationData>() {  cW, rr });
-                        cW = null;
+                        verticalBars.Add(new List<BorderCreationData>() {  barStart, point });
+                        barStart = null;
 
                     }
 
@@ -1376,10 +1376,10 @@ namespace BlockBlastTwo
 
 
 
-                for (int k = 0; k < disParrelChainValue.Count; k++)
+                for (int k = 0; k < verticalBars.Count; k++)
                 {
-                    BorderCreationData smallest = disParrelChainValue[k][0];
-                    BorderCreationData biggest = disParrelChainValue[k][1];
+                    BorderCreationData smallest = verticalBars[k][0];
+                    BorderCreationData biggest = verticalBars[k][1];
 
 
 
@@ -1418,19 +1418,19 @@ namespace BlockBlastTwo
             // instead of x - 1.
             List<List<BorderCreationData>> sameXLeftCoords = new List<List<BorderCreationData>>();
             List<BorderCreationData> upMove = new List<BorderCreationData>(upYCoords);
-            tempMove = new List<BorderCreationData>(leftXCoords);
+            leftMove = new List<BorderCreationData>(leftXCoords);
             downMove = new List<BorderCreationData>(downYCoords);
 
 
-            for (int x = tempMove.Count - 1; x >= 0; x--)
+            for (int x = leftMove.Count - 1; x >= 0; x--)
             {
-                BorderCreationData posCurrent = tempMove[x];
+                BorderCreationData posCurrent = leftMove[x];
                 bool keep = false;
                 bool found = false;
 
-                for (int z = tempMove.Count - 1; z >= 0; z--)
+                for (int z = leftMove.Count - 1; z >= 0; z--)
                 {
-                    BorderCreationData posCurrent2 = tempMove[z];
+                    BorderCreationData posCurrent2 = leftMove[z];
                     bool isSame = posCurrent.tileIndex.x == posCurrent2.tileIndex.x && posCurrent.tileIndex.y == posCurrent2.tileIndex.y;
                     if (z != x && isSame)
                     {
@@ -1443,7 +1443,7 @@ namespace BlockBlastTwo
                 // A point with a partner is kept only when it lies to the partner's right.
                 if (!keep && found)
                 {
-                    tempMove.RemoveAt(x);
+                    leftMove.RemoveAt(x);
                 }
             }
             for (int x = downMove.Count - 1; x >= 0; x--)
@@ -1508,10 +1508,10 @@ namespace BlockBlastTwo
             }
 
 
-            for (int i = tempMove.Count - 1; i >= 0; i--)
+            for (int i = leftMove.Count - 1; i >= 0; i--)
             {
 
-                BorderCreationData check = tempMove[i];
+                BorderCreationData check = leftMove[i];
                 bool added = false;
 
                 for (int k = 0; k < sameXLeftCoords.Count; k++)
@@ -1598,58 +1598,58 @@ namespace BlockBlastTwo
 
 
 
-                List<List<BorderCreationData>> disParrelChainValue = new List<List<BorderCreationData>>();
+                List<List<BorderCreationData>> verticalBars = new List<List<BorderCreationData>>();
 
-                BorderCreationData cW = sameXLeftCoords[x][0];
+                BorderCreationData barStart = sameXLeftCoords[x][0];
                 bool downClear = false;
 
                 for (int k = 1; k < sameXLeftCoords[x].Count; k++)
                 {
 
-                    BorderCreationData rr = sameXLeftCoords[x][k];
-                    bool currentIsDown = rr.Btype == BorderCreationData.BType.DOWN;
-                    bool isLast2 = k + 1 == sameXLeftCoords[x].Count;
+                    BorderCreationData point = sameXLeftCoords[x][k];
+                    bool currentIsDown = point.Btype == BorderCreationData.BType.DOWN;
+                    bool isLast = k + 1 == sameXLeftCoords[x].Count;
 
                     if (downClear && !currentIsDown)
                     {
                         continue;
                     }
 
-                    downClear = rr.Btype == BorderCreationData.BType.UP;
+                    downClear = point.Btype == BorderCreationData.BType.UP;
                     if (downClear)
                     {
 
                         bool goSpanw = true;
-                        if (cW.Btype == BorderCreationData.BType.DOWN && rr.Btype == BorderCreationData.BType.UP)
+                        if (barStart.Btype == BorderCreationData.BType.DOWN && point.Btype == BorderCreationData.BType.UP)
                         {
                             //Get Down
-                            if (GetTile(cW.tileIndex.x + 1, cW.tileIndex.y - 1, true) == null)
+                            if (GetTile(barStart.tileIndex.x + 1, barStart.tileIndex.y - 1, true) == null)
                             {
                                 goSpanw = false;
                             }
                         }
                         if (goSpanw)
                         {
-                            disParrelChainValue.Add(new List<BorderCreationData>() { cW, sameXLeftCoords[x][k] });
+                            verticalBars.Add(new List<BorderCreationData>() { barStart, sameXLeftCoords[x][k] });
                         }
-                        cW = null;
+                        barStart = null;
                     }
                     else if (currentIsDown)
                     {
-                        cW = sameXLeftCoords[x][k];
+                        barStart = sameXLeftCoords[x][k];
                     }
-                    else if (isLast2)
+                    else if (isLast)
                     {
-                        disParrelChainValue.Add(new List<BorderCreationData>() { cW , rr});
+                        verticalBars.Add(new List<BorderCreationData>() { barStart , point});
                       
-                        cW = null;
+                        barStart = null;
 
                     }
                 }
-                for (int k = 0; k < disParrelChainValue.Count; k++)
+                for (int k = 0; k < verticalBars.Count; k++)
                     {
-                        BorderCreationData smallest = disParrelChainValue[k][0];
-                        BorderCreationData biggest = disParrelChainValue[k][1];
+                        BorderCreationData smallest = verticalBars[k][0];
+                        BorderCreationData biggest = verticalBars[k][1];
 
 
 

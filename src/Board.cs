@@ -204,7 +204,7 @@ namespace BlockBlastTwo
                     // / 2). With 9 candidates, 1 key gives distance 9 and start 4, the centre
                     // column. 2 keys give start 1 and picks 1 and 5. 3 keys give start 1 and picks
                     // 1, 4 and 7. 9 keys give distance 1, start 0 and every candidate.
-                    int start = distance - 1 - (int)(((float)distance) * 0.5f );
+                    int start = distance - 1 - (int)(distance * 0.5f);
                     if (cubes.Count > start && start >= 0)
                     {
                         for (int i = start; i < cubes.Count; i += distance)
@@ -274,7 +274,7 @@ namespace BlockBlastTwo
                     // createUI is false because colours may still change in the early-level step;
                     // views are made together further down. Events are enabled, so OnCreate runs
                     // for each object.
-                    PlayObjectBaseLogic playObject = CommonCreateNewPlayObject(currentTile, type, color, false, false);
+                    CommonCreateNewPlayObject(currentTile, type, color, false, false);
 
                     //Check Main Object then FrontObject
                     if (tileData.FrontPlayObject != PlayObject.PlayObjectType.Non)
@@ -282,7 +282,7 @@ namespace BlockBlastTwo
 
                         type = GameHandler.ConvertMainType(tileData.FrontPlayObject);
                         color = PlayObjectBaseLogic.PlayObjectColor.NON;
-                        playObject = CommonCreateNewPlayObject(currentTile, type, color, false, false);
+                        CommonCreateNewPlayObject(currentTile, type, color, false, false);
                     }
  
 
@@ -1851,8 +1851,7 @@ namespace BlockBlastTwo
 
         /// <summary>
         /// Returns normal cubes of the given colour, plus any object whose flagForColorDestroy is
-        /// this hitter. The casts to object force a reference comparison. The null check keeps a
-        /// null hitter from matching objects that have no flag.
+        /// this hitter. The null check keeps a null hitter from matching objects that have no flag.
         /// </summary>
         public List<Tile> GetTilesOfColor(PlayObjectBaseLogic.PlayObjectColor color, PlayObjectBaseLogic hitter)
         {
@@ -1872,7 +1871,7 @@ namespace BlockBlastTwo
                     if (
                         (po.MainType == PlayObjectBaseLogic.PlayObjectType.NORMAL_CUBE && po.SubType == color)
                         ||
-                        (  (object)( po.flagForColorDestroy) == (object)hitter && po.flagForColorDestroy != null)
+                        (po.flagForColorDestroy == hitter && po.flagForColorDestroy != null)
                         )
                     {
                         colorTiles.Add(BoardTiles[i][j]);

@@ -49,16 +49,16 @@ namespace BlockBlastTwo
                 parts.Add(newPart.GetComponent<SpriteRenderer>());
             }
 
-            for (int i2 = 0; i2 < parts.Count; i2++)
+            for (int i = 0; i < parts.Count; i++)
             {
-                parts[i2].gameObject.SetActive(false);
+                parts[i].gameObject.SetActive(false);
             }
 
             if(!onlyCache)
                 StartCoroutine(RunEffectC(sourceTile, targetTile, duration, largestDistance, delay, maxDelay, currentMaxParts));
         }
 
-        IEnumerator RunEffectC(Tile sourceTile, Tile targetTile, float durationnn, float largestDistance, float delay, float maxDelay, int currentMaxParts)
+        IEnumerator RunEffectC(Tile sourceTile, Tile targetTile, float requestedDuration, float largestDistance, float delay, float maxDelay, int currentMaxParts)
         {
             bool hitParticleShow = false;
             GameObject IdleParticle = null;
@@ -114,7 +114,7 @@ namespace BlockBlastTwo
                 Noise noise = new Noise();
                 // 50 noise points are spread along the beam's local y axis, pushing alternately
                 // right and left.
-                noise.position = new Vector3(0, ((float)i / (float)noiseParts) * localDistance, 0);
+                noise.position = new Vector3(0, ((float)i / noiseParts) * localDistance, 0);
                 noise.forceX = UnityEngine.Random.Range(0f, noiseStrength) * ((i % 2 == 1) ? -1 : 1);
                 noise.speed = noiseSpeed;
                 noises.Add(noise);
@@ -124,7 +124,7 @@ namespace BlockBlastTwo
             for (int i = 0; i < currentMaxParts; i++)
             {
                 // Scales each part so that currentMaxParts of them span the whole beam.
-                parts[i].transform.localScale *= localDistance / (float)currentMaxParts / partSize;
+                parts[i].transform.localScale *= localDistance / currentMaxParts / partSize;
             }
 
             float refScaleX = parts[0].transform.localScale.x;           
@@ -156,9 +156,9 @@ namespace BlockBlastTwo
                     float M = (duration / largestDuration) * growPrecent;
                     // Part i shows once normalize / M reaches i/currentMaxParts. The last part is
                     // never shown; it only serves as the end point of the segment before it.
-                    active = ((normalize / M) >= ((float)i / (float)currentMaxParts) && !(i == currentMaxParts - 1));
+                    active = ((normalize / M) >= ((float)i / currentMaxParts) && !(i == currentMaxParts - 1));
 
-                    localPosition.y = localDistance * ((float)i / (float)currentMaxParts);
+                    localPosition.y = localDistance * ((float)i / currentMaxParts);
 
                     if (normalize / M > 0.9f && IdleParticle == null)
                     {
@@ -221,7 +221,7 @@ namespace BlockBlastTwo
                         // Parts near the target have the smallest max, so the beam retracts from
                         // the target back to the source. The beam sound stops once the first part
                         // hides.
-                        float max = 1f - (float)i / (float)currentMaxParts;
+                        float max = 1f - (float)i / currentMaxParts;
 
                         if (max <= normalizedHideTime)
                         {

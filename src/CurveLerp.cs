@@ -29,7 +29,7 @@ namespace BlockBlastTwo
 			// The x bend is always 0. y bends up when the start is above the target and down
 			// otherwise, and z gets the same size. With the default multipliers that size falls in
 			// 2.5..4.5.
-			Vector3 bendinggg = new Vector3(0, startPos.y > endPos.y ? randomBend : -randomBend, randomBend);
+			Vector3 bend = new Vector3(0, startPos.y > endPos.y ? randomBend : -randomBend, randomBend);
 
 			float timeToTravel = 1f;
 			float startTime = Time.time;
@@ -43,9 +43,9 @@ namespace BlockBlastTwo
 				Vector3 currentPos = Vector3.Lerp(startPosition, endPosition, normalize);
 				// Sin(pi*t) is 0 at t=0 and t=1, so the arc leaves and lands exactly on the
 				// endpoints, with the full bend at t=0.5.
-				currentPos.x += (bendinggg.x * Mathf.Sin(Mathf.Clamp01(normalize) * Mathf.PI));
-				currentPos.y += (bendinggg.y * Mathf.Sin(Mathf.Clamp01(normalize) * Mathf.PI));
-				currentPos.z += (bendinggg.z * Mathf.Sin(Mathf.Clamp01(normalize) * Mathf.PI));
+				currentPos.x += (bend.x * Mathf.Sin(Mathf.Clamp01(normalize) * Mathf.PI));
+				currentPos.y += (bend.y * Mathf.Sin(Mathf.Clamp01(normalize) * Mathf.PI));
+				currentPos.z += (bend.z * Mathf.Sin(Mathf.Clamp01(normalize) * Mathf.PI));
 
 				if (LookAt)
 				{

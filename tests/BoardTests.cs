@@ -38,9 +38,9 @@ namespace BlockBlastTwo.Tests
         {
             Board board = Level.Start(5);
 
-            for (int x = 0; x < 9; x++)
+            for (int x = 0; x < Board.MaxBoardCells; x++)
             {
-                for (int y = 0; y < 9; y++)
+                for (int y = 0; y < Board.MaxBoardCells; y++)
                 {
                     Tile tile = board.BoardTiles[x][y];
                     Assert.Same(board.BoardParent, tile.transform.parent);
@@ -232,7 +232,7 @@ namespace BlockBlastTwo.Tests
 
             Assert.False(Board.GetTile(0, 0).IsExist());
             Assert.Null(Board.GetTile(0, 0, true));
-            Assert.Null(Board.GetTile(9, 4));
+            Assert.Null(Board.GetTile(Board.MaxBoardCells, 4));
             Assert.Null(Board.GetTile(4, -1));
             Assert.Equal(18, board.GetRowX(0, 1).Count);
             Assert.Empty(board.GetRowX(4, -1));
